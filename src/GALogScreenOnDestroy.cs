@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GALogScreenOnDestroy : MonoBehaviour {
+	public string screenName;
+	public bool addCurrentLevelNum;
+	public bool addPurchaseState;
+
+	private void OnDestroy() {
+		doLogScreen();
+	}
+
+	void doLogScreen() {
+		Debug.LogError("* doLogScreen() - not implemented");
+	}
+}//class

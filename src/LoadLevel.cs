@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class LoadLevel : MonoBehaviour {
+
+	[Tooltip("Вызываем эту сцену")]
+	public AppScenes scene = AppScenes.Scene_Play;
+	public float duration = 1f; // Seconds
+	public bool useDefaultColor = true;
+	public Color color = new Color(0.207f, 0.686f, 0.971f);
+
+
+	/// <summary>
+	/// Осуществляется переход к новой сцене
+	/// </summary>
+	public void LoadLevelTransition() {
+		// Without the default colour, the transition uses the color set here.
+		if (useDefaultColor) {
+			AppSceneLoader.LoadSceneTransition (scene);
+		} else {
+			AppSceneLoader.LoadSceneTransition (scene, color);
+		}
+	}
+}

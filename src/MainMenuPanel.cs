@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs in edit mode as well as play mode.
+/// </summary>
+[ExecuteInEditMode]
+public class MainMenuPanel : MonoBehaviour {
+
+}
