@@ -40,14 +40,14 @@ public class AspectScaler : MonoBehaviour {
 	void Start () {
 		rt = GetComponent<RectTransform>();
 		canvas = GetComponentInParent<Canvas>();
-		canvas.GetComponent<OnRectTransformResizeEvent>().onRectTransformResize.AddListener(OnScreenAspectChanged);
+		canvas.GetComponent<CanvasResizeEvent>().onCanvasResize.AddListener(OnScreenAspectChanged);
 		scaleK = 1.0f;
 		ApplyScale();
 	}
 
 	void OnDestroy() {
 		if (canvas) {
-			canvas.GetComponent<OnRectTransformResizeEvent>().onRectTransformResize.RemoveListener(OnScreenAspectChanged);
+			canvas.GetComponent<CanvasResizeEvent>().onCanvasResize.RemoveListener(OnScreenAspectChanged);
 		}
 	}
 

@@ -24,7 +24,7 @@ public static class GA {
 		}
 	}
 
-	public static void LogEvent( string eventCategory, string eventAction, string eventLabel, long value ){
+	public static void LogEvent( string eventCategory, string eventAction, string eventLabel, long value = 0 ){
 		Debug.LogFormat("GA.LogEvent: cat:{0} act:{1} L:{2}", eventCategory, eventAction, eventLabel);
 		try{
 			if(CheckInstance()) {

@@ -18,4 +18,19 @@ public static class MyExtensions {
 		// The coroutine belongs to sender and stops when sender's object is disabled or destroyed.
 		sender.StartCoroutine(action());
 	}
+
+	/// <summary>
+	/// Rich-text markup, e.g. for log lines.
+	/// </summary>
+	public static string Bold(this string str)
+	{
+		return "<b>" + str + "</b>";
+	}
+
+	public static string Colored(this string str, Colors color)
+	{
+		return "<color=" + color + ">" + str + "</color>";
+	}
 }
+
+public enum Colors { red }

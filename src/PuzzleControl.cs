@@ -127,7 +127,7 @@ public class PuzzleControl : MonoBehaviour
     
     void Start() {
         canvas = GetComponentInParent<Canvas>();
-        canvas.GetComponent<OnRectTransformResizeEvent>().onRectTransformResize.AddListener(ScreenAspectChanged);
+        canvas.GetComponent<CanvasResizeEvent>().onCanvasResize.AddListener(ScreenAspectChanged);
     }
 
     void ScreenAspectChanged() {
@@ -429,7 +429,7 @@ public class PuzzleControl : MonoBehaviour
     /// </summary>
     public bool IsAllPuzzlePartsAtHome() {
         foreach (PuzzlePart pp in puzzleParts) {
-            if (pp.state != AnimatedMover.State.AtHome) {
+            if (pp.state != PuzzlePart.State.Home) {
                 return false;
             } 
         }
@@ -513,7 +513,7 @@ public class PuzzleControl : MonoBehaviour
 
     IEnumerator doDebugPlayFinish() {
         foreach (PuzzlePart pp in puzzleParts) {
-            if (pp.state != AnimatedMover.State.AtHome) {
+            if (pp.state != PuzzlePart.State.Home) {
                 pp.GoHomeAnimated();
                 yield return new WaitForSeconds(0.21F);
             } 

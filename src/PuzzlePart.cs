@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// maskColor. Pointer presses change its scale and shadow.
 /// </summary>
 [RequireComponent(typeof(Image))]
-[RequireComponent(typeof(OnRectTransformResizeEvent))]
+[RequireComponent(typeof(CanvasResizeEvent))]
 [ExecuteInEditMode]
 public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
@@ -68,7 +68,7 @@ public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	void Start()
 	{
 		canvas = GetComponentInParent<Canvas>();
-		canvas.GetComponent<OnRectTransformResizeEvent>().onRectTransformResize.AddListener(OnScreenAspectChanged);
+		canvas.GetComponent<CanvasResizeEvent>().onCanvasResize.AddListener(OnScreenAspectChanged);
 		puzzleControl = GetComponentInParent<PuzzleControl>();
 		ApplyPuzzleInfo();
 		applyPuzzleInfo = false;
@@ -77,7 +77,7 @@ public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		// canvas is null when Start never ran, and then there is no listener to remove.
 		if(canvas) {
-			canvas.GetComponent<OnRectTransformResizeEvent>().onRectTransformResize.RemoveListener(OnScreenAspectChanged);
+			canvas.GetComponent<CanvasResizeEvent>().onCanvasResize.RemoveListener(OnScreenAspectChanged);
 		}
 	}
 

@@ -112,7 +112,7 @@ public static class Utils {
         } else { return 0f; }
     }
 
-    public static AudioSource PlayClip(AudioClip clip, float volume, float pitch,  bool loop = false) {
+    public static AudioSource PlayClip(AudioClip clip, float volume, float pitch = 1f,  bool loop = false) {
         if (clip) {
             var go  = new GameObject("PlayClip: " + clip.name);
             go.transform.position = Vector3.zero;

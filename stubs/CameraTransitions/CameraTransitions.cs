@@ -1,0 +1,164 @@
+// Stand-in for the Camera Transitions plug-in, not the plug-in's code: written from how the game
+// calls it. There is no renderer, so a transition is its timing and camera switching: both cameras
+// draw while it runs and the old one is switched off at the end.
+using System;
+using UnityEngine;
+
+namespace CameraTransitions {
+	public enum CameraTransitionEffects {Cube, Fold, FadeToColor, Flip, CrossFade}
+
+	public enum EaseType {Linear, Quad, Cubic, Quart, Quint, Sine, Expo, Circ, Back, Elastic, Bounce}
+
+	public enum EaseMode {In, Out, InOut}
+
+	public static class Easing {
+		/// <summary>start + (end - start) * eased(t), with t clamped to 0..1.</summary>
+		public static float Ease(EaseType type, EaseMode mode, float start, float end, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float e;
+			if (mode == EaseMode.In) {
+				e = In(type, t);
+			} else if (mode == EaseMode.Out) {
+				e = 1f - In(type, 1f - t);
+			} else if (t < 0.5f) {
+				e = In(type, 2f * t) / 2f;
+			} else {
+				e = 1f - In(type, 2f - 2f * t) / 2f;
+			}
+			return start + (end - start) * e;
+		}
+
+		/// <summary>The ease-in curve of each type, 0 at t = 0 and 1 at t = 1; Out and InOut are built from it.</summary>
+		static float In(EaseType type, float t)
+		{
+			switch (type) {
+			case EaseType.Quad: return t * t;
+			case EaseType.Cubic: return t * t * t;
+			case EaseType.Quart: return t * t * t * t;
+			case EaseType.Quint: return t * t * t * t * t;
+			case EaseType.Sine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
+			case EaseType.Expo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
+			case EaseType.Circ: return 1f - Mathf.Sqrt(1f - t * t);
+			case EaseType.Back: {
+				const float s = 1.70158f;
+				return t * t * ((s + 1f) * t - s);
+			}
+			case EaseType.Elastic:
+				if (t <= 0f || t >= 1f) {
+					return t <= 0f ? 0f : 1f;
+				}
+				return -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((10f * t - 10.75f) * (2f * Mathf.PI / 3f));
+			case EaseType.Bounce: return 1f - BounceOut(1f - t);
+			default: return t;
+			}
+		}
+
+		static float BounceOut(float t)
+		{
+			const float n = 7.5625f, d = 2.75f;
+			if (t < 1f / d) {
+				return n * t * t;
+			} else if (t < 2f / d) {
+				t -= 1.5f / d;
+				return n * t * t + 0.75f;
+			} else if (t < 2.5f / d) {
+				t -= 2.25f / d;
+				return n * t * t + 0.9375f;
+			}
+			t -= 2.625f / d;
+			return n * t * t + 0.984375f;
+		}
+	}
+
+	public class CameraTransition : MonoBehaviour {
+		public enum ProgressModes {Automatic, Manual}
+
+		[SerializeField] ProgressModes progressMode = ProgressModes.Automatic;
+
+		CameraTransitionEffects effect;
+		Camera fromCamera;
+		Camera toCamera;
+		float duration;
+		EaseType easeType;
+		EaseMode easeMode;
+		float progress;
+
+		/// <summary>Automatic: progress advances by itself over the transition's time. Manual: only the caller sets Progress.</summary>
+		public ProgressModes ProgressMode
+		{
+			get { return progressMode; }
+			set { progressMode = value; }
+		}
+
+		/// <summary>Linear progress of the running transition, 0..1.</summary>
+		public float Progress
+		{
+			get { return progress; }
+			set { progress = Mathf.Clamp01(value); }
+		}
+
+		/// <summary>Progress through the transition's ease.</summary>
+		public float EasedProgress
+		{
+			get { return Easing.Ease(easeType, easeMode, 0f, 1f, progress); }
+		}
+
+		public bool IsRunning { get; private set; }
+
+		/// <summary>Every effect is supported: none needs anything from the graphics device here.</summary>
+		public bool CheckTransition(CameraTransitionEffects effect)
+		{
+			return Enum.IsDefined(typeof(CameraTransitionEffects), effect);
+		}
+
+		/// <summary>The effect's parameters only shape the picture, so they are not used here.</summary>
+		public void DoTransition(CameraTransitionEffects transition, Camera from, Camera to, float time, EaseType easeType, EaseMode easeMode, params object[] parameters)
+		{
+			// A transition still running is finished first, so its cameras end up switched.
+			if (IsRunning) {
+				Finish();
+			}
+			effect = transition;
+			fromCamera = from;
+			toCamera = to;
+			duration = time;
+			this.easeType = easeType;
+			this.easeMode = easeMode;
+			progress = 0f;
+			IsRunning = true;
+			to.enabled = true;
+			Debug.Log("CameraTransition: " + effect + " from " + from.name + " to " + to.name + " started (" + time + " s)");
+		}
+
+		void Update()
+		{
+			if (!IsRunning) {
+				return;
+			}
+			if (progressMode == ProgressModes.Automatic) {
+				progress = duration > 0f ? Mathf.Clamp01(progress + Time.deltaTime / duration) : 1f;
+				// Absorbs float rounding so the last frame of the time really ends it.
+				if (progress > 0.9999f) {
+					progress = 1f;
+				}
+			}
+			if (progress >= 1f) {
+				Finish();
+			}
+		}
+
+		void Finish()
+		{
+			progress = 1f;
+			IsRunning = false;
+			if (fromCamera && fromCamera != toCamera) {
+				fromCamera.enabled = false;
+			}
+			if (toCamera) {
+				toCamera.enabled = true;
+			}
+			Debug.Log("CameraTransition: " + effect + " finished");
+		}
+	}
+}
