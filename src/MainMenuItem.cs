@@ -7,6 +7,7 @@ public class MainMenuItem : MonoBehaviour {
 	public Image image;
 
 	void Start () {
+		LoadImage();
 	}
 
 	public void LoadImage() {

@@ -43,6 +43,8 @@ public class PlayControl : MonoBehaviour {
 
 	void Start() {
 		cameraTransition = GetComponent<CameraTransition> ();
+		puzzlePage1 = Instantiate (puzzlePagePrefab, pagesRoot.transform);
+		puzzlePage2 = Instantiate (puzzlePagePrefab, pagesRoot.transform);
 		ShowCameras (false);
 		SetTransitionEffect ();
 		LoadAndPlayFirstPuzzle ();

@@ -13,6 +13,14 @@ public class ShowHideObjects : MonoBehaviour
         OnOffObjects(showObjects);
     }
 
+    void Update()
+    {
+        if (Input.GetKeyDown(hotKey))
+        {
+            OnOffObjects();
+        }
+    }
+
     public void OnOffObjects()
     {
         // Flips the stored state.

@@ -39,15 +39,13 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
-			T copy = Instantiate(original);
-			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-			go.transform.SetParent(parent, false);
-			return copy;
+			GameObject go = original as GameObject ?? (original as Component).gameObject;
+			return (T)Cloner.CloneHierarchy(go, original as Component, parent);
 		}
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject go) return Cloner.CloneHierarchy(go, null);
-			if (original is Component c) return Cloner.CloneHierarchy(c.gameObject, c);
+			if (original is GameObject go) return Cloner.CloneHierarchy(go, null, null);
+			if (original is Component c) return Cloner.CloneHierarchy(c.gameObject, c, null);
 			Object copy = Cloner.CloneAsset(original);
 			copy.name = original.name + "(Clone)";
 			return copy;
@@ -120,7 +118,7 @@ namespace UnityEngine
 		}
 		internal Component AddComponentRaw(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type);
+			var c = (Component)Cloner.InitSerialized(Activator.CreateInstance(type));
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			Engine.OnComponentAdded(c);
@@ -234,7 +232,7 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type); }
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Cloner.InitSerialized(Activator.CreateInstance(type)); }
 	}
 
 	/// <summary>Calls message methods (Awake, Update, SendMessage targets ...) by name, private ones included.</summary>
@@ -272,7 +270,7 @@ namespace UnityEngine
 	/// <summary>Instantiate: copies a hierarchy with its components' serialized fields, pointing references inside the copy at the copy.</summary>
 	internal static class Cloner
 	{
-		internal static Object CloneHierarchy(GameObject original, Component wanted)
+		internal static Object CloneHierarchy(GameObject original, Component wanted, Transform parent)
 		{
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			bool was = Engine.Loading;
@@ -281,6 +279,7 @@ namespace UnityEngine
 			copy.name = original.name + "(Clone)";
 			foreach (var pair in map.ToArray())
 				if (pair.Key is Component src) CopyFields(src, (Component)pair.Value, map);
+			copy.transform.SetParent(parent, false);
 			Engine.Loading = was;
 			Engine.RefreshActivation(copy);
 			return wanted == null ? copy : (Object)map[wanted];
@@ -313,6 +312,19 @@ namespace UnityEngine
 			foreach (FieldInfo f in SerializedFields(src.GetType())) {
 				f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map));
 			}
+		}
+
+		/// <summary>As Unity's serializer does, fills null serialized fields: events, lists and serializable classes get an instance, arrays an empty one, strings "".</summary>
+		internal static object InitSerialized(object o)
+		{
+			foreach (FieldInfo f in SerializedFields(o.GetType())) {
+				Type t = f.FieldType;
+				if (f.GetValue(o) != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType || t.IsInterface || t.IsAbstract) continue;
+				if (t == typeof(string)) f.SetValue(o, "");
+				else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsDefined(typeof(SerializableAttribute), false) || typeof(IList).IsAssignableFrom(t)) f.SetValue(o, InitSerialized(Activator.CreateInstance(t, true)));
+			}
+			return o;
 		}
 
 		internal static object CopyValue(object v, Type type, Dictionary<object, object> map)
