@@ -11,9 +11,10 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
-	/// <summary>Registers the scenes by build index, loads Scene_Main and runs its first frame.</summary>
+	/// <summary>Registers the scenes by build index, loads Scene_Main on a fresh engine and runs its first frame.</summary>
 	public static void Start()
 	{
+		Engine.Reset();
 		Engine.RegisterScene((int)AppScenes.Scene_Main, AppScenes.Scene_Main.ToString(), SceneMain.Build);
 		Engine.RegisterScene((int)AppScenes.Scene_Play, AppScenes.Scene_Play.ToString(), ScenePlay.Build);
 		Engine.LoadSceneNow((int)AppScenes.Scene_Main);
@@ -118,13 +119,20 @@ public static class GameHost
 		foreach (GameObject root in Roots()) {
 			Transform t = Match(root.transform, names[0]) ? root.transform : null;
 			for (int i = 1; t != null && i < names.Length; i++)
-				t = t.Cast<Transform>().FirstOrDefault(child => child.gameObject.activeSelf && Match(child, names[i]));
+				t = t.Cast<Transform>().FirstOrDefault(child => child.gameObject.activeSelf && Shown(child) && Match(child, names[i]));
 			if (t != null) return t.gameObject;
 		}
 		throw new HostError("no active object at " + path);
 	}
 
 	static bool Match(Transform t, string name) { return t.name == name || t.name == name + "(Clone)"; }
+
+	/// <summary>False for a camera canvas whose camera is off: nothing of it is on the screen.</summary>
+	static bool Shown(Transform t)
+	{
+		Canvas canvas = t.GetComponent<Canvas>();
+		return !canvas || canvas.renderMode != RenderMode.ScreenSpaceCamera || !canvas.worldCamera || canvas.worldCamera.enabled;
+	}
 
 	/// <summary>The screen rect of a UI object (screen y grows upward, from the bottom left).</summary>
 	public static Rect ScreenRect(RectTransform rt)
@@ -143,8 +151,7 @@ public static class GameHost
 	/// <summary>Prints the active objects under t: name, screen rect and what the user sees of each.</summary>
 	static void Show(Transform t, int depth)
 	{
-		Canvas canvas = t.GetComponent<Canvas>();
-		if (canvas && canvas.renderMode == RenderMode.ScreenSpaceCamera && canvas.worldCamera && !canvas.worldCamera.enabled) return;
+		if (!Shown(t)) return;
 		var line = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
 		if (t is RectTransform rt) {
 			Rect r = ScreenRect(rt);

@@ -28,12 +28,6 @@ public static class FBA {
             googlePlayReferrer += ( ("%26utm_content%3D" + content_LinkName));
         }
 
-        // Repeats the block above, so a non-empty link name appears as utm_content twice.
-        if (string.IsNullOrEmpty(content_LinkName) == false)
-        {
-            googlePlayReferrer += ( ("%26utm_content%3D" + content_LinkName));
-        }
-
         // An empty or null keyword falls back to the days-since-install string for utm_term.
         if (string.IsNullOrEmpty(keyword) == false) {
             googlePlayReferrer += ("%26utm_term%3D" + keyword);

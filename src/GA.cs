@@ -77,9 +77,6 @@ public static class GA {
 		if(!string.IsNullOrEmpty(content_LinkName)) {
 			ret += "%26utm_content%3D" + content_LinkName;
 		}
-		if(!string.IsNullOrEmpty(content_LinkName)) {
-			ret += "%26utm_content%3D" + content_LinkName;
-		}
 		if(!string.IsNullOrEmpty(keyword)) {
 			ret += "%26utm_term%3D" + keyword;
 		} else {

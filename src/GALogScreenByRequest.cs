@@ -6,6 +6,6 @@ public class GALogScreenByRequest : MonoBehaviour {
 	public bool addCurrentLevelNum;
 
 	public void LogScreenNow() {
-		Debug.LogError("* LogScreenNow() - not implemented");
+		GA.LogScreen(screenName);
 	}
 }//class

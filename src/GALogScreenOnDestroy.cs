@@ -10,6 +10,12 @@ public class GALogScreenOnDestroy : MonoBehaviour {
 	}
 
 	void doLogScreen() {
-		Debug.LogError("* doLogScreen() - not implemented");
+		string _screenName = screenName;
+
+		if(addPurchaseState && AppInfo.IsFullVersion) {
+			_screenName += " FULL";
+		}
+
+		GA.LogScreen(_screenName);
 	}
 }//class

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine.UI;
 
 	/// <summary>
@@ -183,6 +184,7 @@ using UnityEngine.UI;
 		}
 
 		public void Save() {
+			File.WriteAllText (puzzleControl.GetPuzzleInfoPath (), puzzleControl.GetJsonString (2));
 		}
 
 		public void Load() {

@@ -131,8 +131,10 @@ public class ParentalGate : MonoBehaviour {
 	}
 
 	void Error() {
-		// Clearing the input lets the user retry the same digits.
+		// Clears the input and draws new digits for the retry.
 		digitsEntered.text = "";
+		GenerateRandomDigits ();
+		digitsToEnter.text = GetDigitsNames ();
 		particleSystem.Play ();
 		Utils.PlayClip (errorSound, false);
 	}

@@ -297,7 +297,7 @@ public class PuzzleControl : MonoBehaviour
             Utils.DisplayEditorDialog("Error", "Puzzle path not found\n" + path , "OK");
             throw new Exception("GetAssetPath() - not found.");
         }
-        path += "\\puzzleinfo.txt";
+        path += "/puzzleinfo.txt";
         return path;
     }
 

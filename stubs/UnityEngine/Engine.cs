@@ -40,6 +40,16 @@ namespace UnityEngine
 			finally { Loading = false; }
 			foreach (GameObject root in Roots.ToArray()) RefreshActivation(root);
 		}
+		/// <summary>Powers the engine down: destroys every object, those kept across loads too, and drops pending work.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject root in Roots.ToArray()) DestroyNow(root);
+			Invokes.Clear();
+			coroutines.Clear();
+			destroyQueue.Clear();
+			pendingScene = -1;
+		}
+
 		internal static void RequestScene(int buildIndex)
 		{
 			if (!scenes.ContainsKey(buildIndex)) { Debug.LogError("Scene with build index " + buildIndex + " is not in the build"); return; }
@@ -81,8 +91,9 @@ namespace UnityEngine
 			MonoBehaviour[] todo;
 			while ((todo = Behaviours.Where(b => !b.m_Started && b.m_Awoken && b && b.isActiveAndEnabled).ToArray()).Length > 0)
 				foreach (MonoBehaviour b in todo) {
+					if (b.m_Started || !b || !b.isActiveAndEnabled) continue;
 					b.m_Started = true;
-					if (b && b.isActiveAndEnabled) Messages.Call(b, "Start");
+					Messages.Call(b, "Start");
 				}
 		}
 

@@ -152,16 +152,21 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends OnRectTransformDimensionsChange to the objects whose rect size changed since the last frame.</summary>
+		/// <summary>Sends OnRectTransformDimensionsChange to the objects whose rect size changed since the last frame, and to everything under them.</summary>
 		internal static void CheckDimensions()
 		{
-			foreach (GameObject root in Engine.Roots.ToArray())
-				foreach (Transform t in root.transform.Walk(false).ToArray())
-					if (t is RectTransform rt && rt.gameObject.activeInHierarchy) {
-						Vector2 size = rt.rect.size;
-						if (rt.m_LastSize.HasValue && rt.m_LastSize.Value != size) Messages.Send(new[] { rt.gameObject }, "OnRectTransformDimensionsChange", false);
-						rt.m_LastSize = size;
-					}
+			foreach (GameObject root in Engine.Roots.ToArray()) CheckDimensions(root.transform, false);
+		}
+		static void CheckDimensions(Transform t, bool parentChanged)
+		{
+			if (!t || !t.gameObject.activeInHierarchy) return;
+			if (t is RectTransform rt) {
+				Vector2 size = rt.rect.size;
+				parentChanged |= rt.m_LastSize.HasValue && rt.m_LastSize.Value != size;
+				rt.m_LastSize = size;
+			}
+			if (parentChanged) Messages.Send(new[] { t.gameObject }, "OnRectTransformDimensionsChange", false);
+			foreach (Transform child in t.m_Children.ToArray()) CheckDimensions(child, parentChanged);
 		}
 	}
 

@@ -284,7 +284,7 @@ namespace UnityEngine.UI
 			m_List = null;
 		}
 
-		class Item : MonoBehaviour, IPointerClickHandler
+		class Item : Selectable, IPointerClickHandler
 		{
 			public int index;
 			public void OnPointerClick(PointerEventData eventData)
