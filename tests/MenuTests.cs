@@ -63,15 +63,15 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ResizersLayTheMenuOutForTheNewAspect()
 	{
-		Run("wait 1");
+		Run("wait 1", "tap Canvas/PageSelector/Toggle-1", "wait 1");
 		var row = Get<GridLayoutGroup>("Canvas/LevelSelect/Content/Page-0/Holder/Grid/Row");
 		Assert.Equal(1, Get<GridLayoutGroup>("Canvas/PageSelector").constraintCount);
-		Run("screen 2048 1536", "wait 0.1");
+		Run("screen 2048 1536", "wait 1");
 		Assert.Equal(320, row.cellSize.x, 1);
 		Assert.Equal(2, Get<GridLayoutGroup>("Canvas/PageSelector").constraintCount);
 		Assert.Equal(0.8f, Find("Canvas/Apps").transform.localScale.x, 3);
 		Assert.Equal(320, ((RectTransform)Find("Canvas/LevelSelect/Content/Page-0/Holder/Grid/Row/Item-cat").transform).sizeDelta.y, 1);
-		Run("screen 2220 1057", "wait 0.1");
+		Run("screen 2220 1057", "wait 1");
 		Assert.Equal(400, row.cellSize.x, 1);
 		Assert.Equal(80, Get<Text>("Canvas/Header").fontSize);
 		Assert.Equal(1f, Find("Canvas/Apps").transform.localScale.x, 3);
