@@ -19,6 +19,7 @@ static class ScenePlay
 			typeof(GALogScreen), typeof(GALogScreenOnDestroy), typeof(FBALogScreen));
 		Transform c = canvas.transform;
 		canvas.sortingOrder = 10;
+		canvas.GetComponent<MyGraphicRaycaster>().DoCanDragTest = true;
 		canvas.GetComponent<GALogScreen>().screenName = canvas.GetComponent<FBALogScreen>().screenName = "Play";
 		canvas.GetComponent<GALogScreenOnDestroy>().screenName = "Play Closed";
 		PlayControl play = canvas.GetComponent<PlayControl>();

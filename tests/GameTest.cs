@@ -62,14 +62,14 @@ public abstract class GameTest : IDisposable
 	protected static readonly string[] DigitWords = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
 
 	/// <summary>Taps the digits the open parental gate asks for, or, when wrong, other ones.</summary>
-	protected void AnswerGate(bool right = true)
+	protected void AnswerGate(bool right = true, string wait = "1.5")
 	{
 		string[] asked = Get<UnityEngine.UI.Text>("Canvas/ParentalGate/DigitsToEnter").text.Split(", ");
 		foreach (string word in asked) {
 			int d = Array.IndexOf(DigitWords, word);
 			Run("tap Canvas/ParentalGate/Digits/Digit-" + (right ? d : (d + 1) % 10));
 		}
-		Run("wait 1.5");
+		Run("wait " + wait);
 	}
 
 	/// <summary>Runs the start as a user does: a process reading the commands, with the prefs file and locale given.</summary>

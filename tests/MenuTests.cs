@@ -83,7 +83,7 @@ public class MenuTests : GameTest
 	{
 		Run("wait 1");
 		Assert.All(GameObject.FindObjectsOfType<MainMenuItem>(), m => Assert.Equal("image", m.image.sprite.name));
-		Run("tap Canvas/LevelSelect/Content/Page-0/Holder/Grid/Row/Item-dog", "wait 0.2");
+		Run("tap Canvas/PageSelector/Toggle-0", "wait 1", "tap Canvas/LevelSelect/Content/Page-0/Holder/Grid/Row/Item-dog", "wait 0.2");
 		Assert.Equal(AppSceneLoader.DefaultColor.b, Get<Image>("Transition").color.b);
 		Run("wait 2");
 		Assert.Equal("dog", GameObject.FindObjectOfType<PlayControl>().GetPuzzleControl().puzzleName);
@@ -166,7 +166,7 @@ public class MenuTests : GameTest
 		Random.InitState(1);
 		Run("wait 1", "tap Canvas/ButtonAbout", "wait 1");
 		string asked = Get<Text>("Canvas/ParentalGate/DigitsToEnter").text;
-		AnswerGate(right: false);
+		AnswerGate(right: false, wait: "0.7");
 		Assert.Equal("", Get<Text>("Canvas/ParentalGate/DigitsEntered").text);
 		Assert.True(Get<ParticleSystem>("Canvas/ParentalGate/ErrorParticles").isPlaying);
 		Assert.NotEqual(asked, Get<Text>("Canvas/ParentalGate/DigitsToEnter").text);
