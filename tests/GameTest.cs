@@ -66,7 +66,7 @@ public abstract class GameTest : IDisposable
 	{
 		string[] asked = Get<UnityEngine.UI.Text>("Canvas/ParentalGate/DigitsToEnter").text.Split(", ");
 		foreach (string word in asked) {
-			int d = Array.IndexOf(DigitWords, word);
+			int d = Array.FindIndex(DigitWords, w => MyLang.Get(w) == word);
 			Run("tap Canvas/ParentalGate/Digits/Digit-" + (right ? d : (d + 1) % 10));
 		}
 		Run("wait " + wait);

@@ -126,6 +126,11 @@ public class MenuTests : GameTest
 		Assert.Equal(MyLang.Get("MenuTitle1") + "\n" + MyLang.Get("MenuTitle2"), Get<Text>("Canvas/Header").text);
 		Assert.Equal(MyLang.Get("KidsPiano"), Get<Text>("Canvas/Apps/App-KidsPiano/Label").text);
 		Assert.NotEqual("Baby Piano", MyLang.Get("KidsPiano"));
+		Color title = Get<Image>("Canvas/Title").sprite.texture.GetPixel(0, 0);
+		Assert.True(title.r > title.b);
+		OpenAbout();
+		Assert.True(Shown("Canvas/About/Panel/ButtonSocial/LabelSocial"));
+		Run("key Escape", "wait 1");
 
 		Run("tap Canvas/SettingsArea/SettingsPanel/Language", "tap Canvas/SettingsArea/SettingsPanel/Language/Dropdown List/Item 8");
 		Assert.Equal(LangCode.JA, MyLang.Language);
