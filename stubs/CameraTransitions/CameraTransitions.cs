@@ -5,9 +5,9 @@ using System;
 using UnityEngine;
 
 namespace CameraTransitions {
-	public enum CameraTransitionEffects {Cube, Fold, FadeToColor, Flip, CrossFade}
+	public enum CameraTransitionEffects {Cube, Fold}
 
-	public enum EaseType {Linear, Quad, Cubic, Quart, Quint, Sine, Expo, Circ, Back, Elastic, Bounce}
+	public enum EaseType {Linear, Quad, Cubic, Sine}
 
 	public enum EaseMode {In, Out, InOut}
 
@@ -35,39 +35,9 @@ namespace CameraTransitions {
 			switch (type) {
 			case EaseType.Quad: return t * t;
 			case EaseType.Cubic: return t * t * t;
-			case EaseType.Quart: return t * t * t * t;
-			case EaseType.Quint: return t * t * t * t * t;
 			case EaseType.Sine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-			case EaseType.Expo: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
-			case EaseType.Circ: return 1f - Mathf.Sqrt(1f - t * t);
-			case EaseType.Back: {
-				const float s = 1.70158f;
-				return t * t * ((s + 1f) * t - s);
-			}
-			case EaseType.Elastic:
-				if (t <= 0f || t >= 1f) {
-					return t <= 0f ? 0f : 1f;
-				}
-				return -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((10f * t - 10.75f) * (2f * Mathf.PI / 3f));
-			case EaseType.Bounce: return 1f - BounceOut(1f - t);
 			default: return t;
 			}
-		}
-
-		static float BounceOut(float t)
-		{
-			const float n = 7.5625f, d = 2.75f;
-			if (t < 1f / d) {
-				return n * t * t;
-			} else if (t < 2f / d) {
-				t -= 1.5f / d;
-				return n * t * t + 0.75f;
-			} else if (t < 2.5f / d) {
-				t -= 2.25f / d;
-				return n * t * t + 0.9375f;
-			}
-			t -= 2.625f / d;
-			return n * t * t + 0.984375f;
 		}
 	}
 
@@ -104,7 +74,7 @@ namespace CameraTransitions {
 			get { return Easing.Ease(easeType, easeMode, 0f, 1f, progress); }
 		}
 
-		public bool IsRunning { get; private set; }
+		bool IsRunning;
 
 		/// <summary>Every effect is supported: none needs anything from the graphics device here.</summary>
 		public bool CheckTransition(CameraTransitionEffects effect)

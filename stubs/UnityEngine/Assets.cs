@@ -150,7 +150,7 @@ namespace UnityEngine
 	{
 		int m_Width, m_Height;
 		Color32[] m_Pixels;
-		public bool isReadable { get; private set; } = true;
+		bool isReadable = true;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
@@ -210,10 +210,9 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture ? texture.name : "" };
+			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture ? texture.name : "" };
 		}
 	}
 
@@ -233,11 +232,9 @@ namespace UnityEngine
 
 		T Get<T>(string name) { return props.TryGetValue(name, out object v) ? (T)v : default(T); }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
-		public Texture GetTexture(string name) { return Get<Texture>(name); }
 		public void SetInt(string name, int value) { props[name] = value; }
 		public int GetInt(string name) { return Get<int>(name); }
 		public void SetColor(string name, Color value) { props[name] = value; }
-		public Color GetColor(string name) { return Get<Color>(name); }
 		public void SetTextureScale(string name, Vector2 value) { props[name + "_ST.scale"] = value; }
 		public void SetTextureOffset(string name, Vector2 value) { props[name + "_ST.offset"] = value; }
 	}
@@ -277,7 +274,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f, spatialBlend;
-		public bool loop, mute;
+		public bool loop;
 		bool m_Playing;
 		float m_Start;
 		public void Play() { m_Playing = true; m_Start = Time.time; }
@@ -327,7 +324,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		internal readonly List<(string path, Type type, string property, AnimationCurve curve)> m_Curves = new List<(string, Type, string, AnimationCurve)>();
-		public bool legacy = true;
 		public float length { get { return m_Curves.Count == 0 ? 0 : m_Curves.Max(c => c.curve.keys.Length == 0 ? 0 : c.curve.keys[c.curve.keys.Length - 1].time); } }
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { m_Curves.Add((relativePath, type, propertyName, curve)); }
 
@@ -369,7 +365,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return m_States.Values.GetEnumerator(); }
 		public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { m_Clip = clip, name = newName }; }
 		public bool isPlaying { get { return m_States.Values.Any(s => s.m_Playing); } }
-		public bool IsPlaying(string name) { return this[name]?.m_Playing == true; }
 
 		public bool Play(string animation)
 		{
@@ -383,7 +378,6 @@ namespace UnityEngine
 		}
 		public bool Play() { return clip && Play(clip.name); }
 		public void Rewind(string name) { if (this[name] != null) this[name].time = 0; }
-		public void Stop() { foreach (AnimationState s in m_States.Values) s.m_Playing = false; }
 
 		internal static void Tick()
 		{
@@ -418,7 +412,6 @@ namespace UnityEngine
 		float m_Start;
 		void Awake() { if (playOnAwake) Play(); }
 		public void Play() { m_Playing = true; m_Start = Time.time; }
-		public void Stop() { m_Playing = false; }
 		public bool isPlaying { get { return m_Playing && Time.time - m_Start < duration; } }
 	}
 }

@@ -231,10 +231,8 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; private set; } = 1f / 60f;
 		public static float fixedDeltaTime { get; set; } = 1f / 60f;
-		public static float unscaledDeltaTime { get { return deltaTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float time { get; private set; }
-		public static float unscaledTime { get { return time; } }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		internal static void Advance()
@@ -290,7 +288,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-		public static bool isEditor { get { return false; } }
 		public static string dataPath { get { return System.IO.Path.GetFullPath("Assets"); } }
 
 		/// <summary>From the OS culture, as the device reports it; Unknown where no language matches.</summary>
@@ -317,7 +314,6 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Log("[Warning] " + message); }
 		public static void LogError(object message) { Log("[Error] " + message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Log("[Exception] " + exception.GetType().Name + ": " + exception.Message); }
 	}
 

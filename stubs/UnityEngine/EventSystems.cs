@@ -37,7 +37,6 @@ namespace UnityEngine.EventSystems
 		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
 		internal List<GameObject> hovered = new List<GameObject>();
 		public Camera pressEventCamera { get { return pointerPressRaycast.module ? pointerPressRaycast.module.eventCamera : null; } }
-		public Camera enterEventCamera { get { return pointerCurrentRaycast.module ? pointerCurrentRaycast.module.eventCamera : null; } }
 	}
 
 	public struct RaycastResult

@@ -22,7 +22,6 @@ namespace UnityEngine.Events
 			if (i >= 0) m_Runtime.RemoveAt(i);
 		}
 		public void RemoveAllListeners() { m_Runtime.Clear(); }
-		public int GetPersistentEventCount() { return m_Persistent.Count; }
 
 		protected void InvokeAll(params object[] args)
 		{

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		[Obsolete("use Destroy")] public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -99,7 +98,6 @@ namespace UnityEngine
 		}
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public bool CompareTag(string t) { return m_Tag == t; }
-		public int layer { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -149,17 +147,7 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>()
-		{
-			var list = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
 
-		public static GameObject Find(string name)
-		{
-			return FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return FindObjectsOfType<GameObject>().Where(g => g.CompareTag(tag)).ToArray();
@@ -182,14 +170,12 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessageUpwards(string methodName) { m_GameObject.SendMessageUpwards(methodName); }
 	}
@@ -221,11 +207,8 @@ namespace UnityEngine
 			}
 			return Engine.StartCoroutine(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.PendingInvoke { target = this, method = methodName, time = Time.time + time }); }
-		public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.target == this); }
-		public bool IsInvoking(string methodName) { return Engine.Invokes.Exists(i => i.target == this && i.method == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

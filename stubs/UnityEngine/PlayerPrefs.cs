@@ -41,8 +41,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteAll() { Prefs.Clear(); File.Delete(path); }
-		public static void Save() { }
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
 		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }

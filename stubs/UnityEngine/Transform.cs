@@ -27,7 +27,6 @@ namespace UnityEngine
 			UI.LayoutRebuilder.MarkLayoutForRebuild(m_Parent as RectTransform);
 		}
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
 
 		public Transform Find(string path)
@@ -71,7 +70,6 @@ namespace UnityEngine
 
 		public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Quaternion rotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
 		public Vector3 position
@@ -116,8 +114,6 @@ namespace UnityEngine
 			get { return IsScreenCanvas ? new Vector2(Screen.width, Screen.height) / gameObject.GetComponent<Canvas>().scaleFactor : m_SizeDelta; }
 			set { m_SizeDelta = value; }
 		}
-		public Vector2 offsetMin { set { Vector2 max = offsetMax; m_SizeDelta = max - value; m_AnchoredPosition = value + Vector2.Scale(m_SizeDelta, m_Pivot); } get { return m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); } }
-		public Vector2 offsetMax { set { Vector2 min = offsetMin; m_SizeDelta = value - min; m_AnchoredPosition = min + Vector2.Scale(m_SizeDelta, m_Pivot); } get { return m_AnchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); } }
 
 		Rect ParentRect { get { return m_Parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0); } }
 
@@ -178,7 +174,6 @@ namespace UnityEngine
 		public Camera worldCamera;
 		public int sortingOrder;
 		public float scaleFactor = 1f;
-		public Canvas rootCanvas { get { Canvas c = this; foreach (Canvas p in GetComponentsInParent<Canvas>()) c = p; return c; } }
 		/// <summary>A camera canvas whose camera is off is not drawn, so it takes no input either.</summary>
 		internal bool IsShown { get { return isActiveAndEnabled && (renderMode == RenderMode.ScreenSpaceOverlay || !worldCamera || worldCamera.isActiveAndEnabled); } }
 	}
@@ -188,7 +183,7 @@ namespace UnityEngine
 		public float depth;
 		public static Camera main
 		{
-			get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
+			get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.CompareTag("MainCamera")); }
 		}
 	}
 

@@ -80,13 +80,10 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic { }
 
-	public enum SpriteType { Simple, Sliced, Tiled, Filled }
-
 	public class Image : MaskableGraphic
 	{
 		[SerializeField] Sprite m_Sprite;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public bool preserveAspect;
 	}
 
 	public class Text : MaskableGraphic
@@ -102,14 +99,12 @@ namespace UnityEngine.UI
 	public class Shadow : UIBehaviour
 	{
 		[SerializeField] Vector2 m_EffectDistance = new Vector2(1, -1);
-		public Color effectColor = new Color(0, 0, 0, 0.5f);
 		public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
 	}
 
 	/// <summary>Clips its children: presses outside its rect do not reach them.</summary>
 	public class Mask : UIBehaviour, ICanvasRaycastFilter
 	{
-		public bool showMaskGraphic = true;
 		public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
 		{
 			return !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint((RectTransform)transform, sp, eventCamera);
@@ -211,7 +206,6 @@ namespace UnityEngine.UI
 			foreach (Toggle t in m_Toggles.ToArray())
 				if (t != toggle) t.isOn = false;
 		}
-		public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
 	}
 
 	/// <summary>A tap opens a list of the options ("Dropdown List", one "Item i" each); tapping an item picks it.</summary>
@@ -332,12 +326,7 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public RectTransform content;
-		public RectTransform viewport;
-		public bool horizontal = true;
-		public bool vertical;
 		Vector2 m_PointerStart, m_ContentStart;
-
-		RectTransform View { get { return viewport ? viewport : (RectTransform)transform; } }
 
 		static Rect WorldRect(RectTransform rt)
 		{
@@ -349,12 +338,12 @@ namespace UnityEngine.UI
 		public float horizontalNormalizedPosition
 		{
 			get {
-				Rect c = WorldRect(content), v = WorldRect(View);
+				Rect c = WorldRect(content), v = WorldRect((RectTransform)transform);
 				if (c.width <= v.width) return v.x > c.x ? 1 : 0;
 				return (v.x - c.x) / (c.width - v.width);
 			}
 			set {
-				Rect c = WorldRect(content), v = WorldRect(View);
+				Rect c = WorldRect(content), v = WorldRect((RectTransform)transform);
 				float target = v.x - value * (c.width - v.width);
 				float scale = content.parent.lossyScale.x;
 				content.anchoredPosition += new Vector2((target - c.x) / (scale == 0 ? 1 : scale), 0);
@@ -371,10 +360,8 @@ namespace UnityEngine.UI
 
 		public void OnDrag(PointerEventData eventData)
 		{
-			Vector2 d = eventData.position - m_PointerStart;
-			Vector3 s = content.parent.lossyScale;
-			content.anchoredPosition = m_ContentStart + new Vector2(horizontal ? d.x / s.x : 0, vertical ? d.y / s.y : 0);
-			if (horizontal) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition);
+			content.anchoredPosition = m_ContentStart + new Vector2((eventData.position.x - m_PointerStart.x) / content.parent.lossyScale.x, 0);
+			horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition);
 		}
 
 		public void OnEndDrag(PointerEventData eventData) { }
