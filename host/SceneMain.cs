@@ -110,8 +110,8 @@ static class SceneMain
 		dropdown.onValueChanged.AddListener(language.Get<LanguageDropdownHandler>().OnDropdownValueChanged);
 
 		// The parental gate and About popups, opened from the buttons below.
-		GameObject gate = ParentalGatePopup(prefabs, click);
-		GameObject about = AboutPopup(prefabs, gate, click);
+		GameObject gate = ParentalGatePopup(prefabs);
+		GameObject about = AboutPopup(prefabs, gate);
 		GameObject aboutButton = Node(c, "ButtonAbout", BottomRight, -80, 60, 140, 100, typeof(Image), typeof(Animator), typeof(MyAnimatedButton), typeof(ParentalGateOpenPopUp));
 		Label(aboutButton.transform, "About", Stretch, 0, 0, 0, 0);
 		ParentalGateOpenPopUp openAbout = aboutButton.Get<ParentalGateOpenPopUp>();
@@ -187,7 +187,7 @@ static class SceneMain
 		return popup;
 	}
 
-	static GameObject ParentalGatePopup(Transform prefabs, AudioClip click)
+	static GameObject ParentalGatePopup(Transform prefabs)
 	{
 		GameObject gate = Popup(prefabs, "ParentalGate", typeof(Image), typeof(MyPopup), typeof(ParentalGate), typeof(BackKeyEvent));
 		ParentalGate pg = gate.Get<ParentalGate>();
@@ -212,7 +212,7 @@ static class SceneMain
 		return gate;
 	}
 
-	static GameObject AboutPopup(Transform prefabs, GameObject gate, AudioClip click)
+	static GameObject AboutPopup(Transform prefabs, GameObject gate)
 	{
 		GameObject about = Popup(prefabs, "About", typeof(Image), typeof(MyPopup), typeof(About), typeof(ParentalGateOpenURL), typeof(BackKeyEvent), typeof(GALogScreen));
 		About a = about.Get<About>();

@@ -121,7 +121,6 @@ namespace UnityEngine
 		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
 		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
 		public static float Pow(float v, float p) { return (float)Math.Pow(v, p); }
-		public static float Sin(float v) { return (float)Math.Sin(v); }
 		public static float Cos(float v) { return (float)Math.Cos(v); }
 	}
 
