@@ -117,12 +117,18 @@ public static class GameHost
 	{
 		string[] names = path.Split('/');
 		foreach (GameObject root in Roots()) {
-			Transform t = Match(root.transform, names[0]) ? root.transform : null;
-			for (int i = 1; t != null && i < names.Length; i++)
-				t = t.Cast<Transform>().FirstOrDefault(child => child.gameObject.activeSelf && Shown(child) && Match(child, names[i]));
+			Transform t = Match(root.transform, names[0]) ? Walk(root.transform, names, 1) : null;
 			if (t != null) return t.gameObject;
 		}
 		throw new HostError("no active object at " + path);
+	}
+
+	/// <summary>The first active, shown child of each matching name, in order, under which the rest of the path matches.</summary>
+	static Transform Walk(Transform t, string[] names, int i)
+	{
+		if (i == names.Length) return t;
+		return t.Cast<Transform>().Where(child => child.gameObject.activeSelf && Shown(child) && Match(child, names[i]))
+			.Select(child => Walk(child, names, i + 1)).FirstOrDefault(found => found != null);
 	}
 
 	static bool Match(Transform t, string name) { return t.name == name || t.name == name + "(Clone)"; }

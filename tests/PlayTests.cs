@@ -157,6 +157,12 @@ public class PlayTests : GameTest
 		Assert.Equal("dog", Control.NextPage.puzzleControl.puzzleName);
 		Assert.All(Parts, p => Assert.Equal(PuzzlePart.State.Away, p.state));
 		Assert.Contains("GA.LogScreen: Play: cat", Output);
+		PuzzlePart part = Parts[0];
+		string path = "Pages/PuzzlePage/Canvas/Puzzle/" + part.name;
+		// The drag begins at the first of its ten steps, so the piece trails the pointer by that step.
+		Vector2 to = Centre(path) + (Screen(part.GetHomePos()) - (Vector2)part.transform.position) / 0.9f;
+		Run("drag " + path + " " + to.x + " " + to.y, "wait 1");
+		Assert.Equal(PuzzlePart.State.Home, part.state);
 	}
 
 	[Fact]

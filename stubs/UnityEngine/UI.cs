@@ -257,12 +257,13 @@ namespace UnityEngine.UI
 			var rt = (RectTransform)transform;
 			m_List = new GameObject("Dropdown List", typeof(RectTransform), typeof(Image));
 			m_List.transform.SetParent(transform, false);
+			bool up = rt.TransformPoint(new Vector3(0, rt.rect.min.y - m_Options.Count * rt.rect.height, 0)).y < 0;
 			for (int i = 0; i < m_Options.Count; i++) {
 				var item = new GameObject("Item " + i, typeof(RectTransform), typeof(Image), typeof(Item));
 				var irt = (RectTransform)item.transform;
 				irt.SetParent(m_List.transform, false);
 				irt.sizeDelta = rt.rect.size;
-				irt.anchoredPosition = new Vector2(0, -(i + 1) * rt.rect.height);
+				irt.anchoredPosition = new Vector2(0, (up ? m_Options.Count - i : -(i + 1)) * rt.rect.height);
 				item.GetComponent<Image>().sprite = m_Options[i].image;
 				item.GetComponent<Item>().index = i;
 				var label = new GameObject("Item Label", typeof(RectTransform), typeof(Text));
