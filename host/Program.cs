@@ -133,11 +133,11 @@ public static class GameHost
 
 	static bool Match(Transform t, string name) { return t.name == name || t.name == name + "(Clone)"; }
 
-	/// <summary>False for a camera canvas whose camera is off: nothing of it is on the screen.</summary>
+	/// <summary>False for a canvas that is not drawn (a camera canvas whose camera is off): nothing of it is on the screen.</summary>
 	static bool Shown(Transform t)
 	{
 		Canvas canvas = t.GetComponent<Canvas>();
-		return !canvas || canvas.renderMode != RenderMode.ScreenSpaceCamera || !canvas.worldCamera || canvas.worldCamera.enabled;
+		return !canvas || canvas.IsShown;
 	}
 
 	/// <summary>The screen rect of a UI object (screen y grows upward, from the bottom left).</summary>
@@ -147,7 +147,7 @@ public static class GameHost
 		return new Rect(a.x, a.y, b.x - a.x, b.y - a.y);
 	}
 
-	static Vector2 Centre(string path)
+	public static Vector2 Centre(string path)
 	{
 		var rt = Find(path).transform as RectTransform;
 		if (rt == null) throw new HostError(path + " is not a UI object");

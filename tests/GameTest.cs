@@ -48,7 +48,7 @@ public abstract class GameTest : IDisposable
 	{
 		try { return Find(path); } catch (Exception) { return false; }
 	}
-	protected static Vector2 Centre(string path) { return GameHost.ScreenRect((RectTransform)Find(path).transform).center; }
+	protected static Vector2 Centre(string path) { return GameHost.Centre(path); }
 	protected static string Pref(string key) { return PlayerPrefs.GetString(key, PlayerPrefs.GetInt(key, -1).ToString()); }
 
 	/// <summary>Shows the animal's menu page, taps it and waits for Scene_Play to play it.</summary>

@@ -121,7 +121,8 @@ public class PlayTests : GameTest
 		float y = balloon.transform.position.y;
 		Run("wait 0.2");
 		Assert.True(balloon.transform.position.y > y);
-		Run("tap " + GameHost.ScreenRect((RectTransform)balloon.transform).center.x + " " + GameHost.ScreenRect((RectTransform)balloon.transform).center.y);
+		Vector2 at = GameHost.ScreenRect((RectTransform)balloon.transform).center;
+		Run("tap " + at.x + " " + at.y);
 		Balloon popped = GameObject.FindObjectsOfType<Balloon>().First(b => !b.GetComponent<Image>().raycastTarget);
 		Assert.True(popped.balloonPopParticle.isPlaying);
 		Run("wait 1");

@@ -175,7 +175,7 @@ namespace UnityEngine
 		public int sortingOrder;
 		public float scaleFactor = 1f;
 		/// <summary>A camera canvas whose camera is off is not drawn, so it takes no input either.</summary>
-		internal bool IsShown { get { return isActiveAndEnabled && (renderMode == RenderMode.ScreenSpaceOverlay || !worldCamera || worldCamera.isActiveAndEnabled); } }
+		public bool IsShown { get { return isActiveAndEnabled && (renderMode == RenderMode.ScreenSpaceOverlay || !worldCamera || worldCamera.isActiveAndEnabled); } }
 	}
 
 	public sealed class Camera : Behaviour
