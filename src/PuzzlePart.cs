@@ -326,7 +326,7 @@ public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			t += Time.deltaTime;
 
 			shadow.effectDistance = Vector2.Lerp(startShadow, targetShadow, t / time);
-			rt.localScale = Vector2.Lerp(startScale, targetScale, t / time);
+			rt.localScale = Vector3.Lerp(startScale, targetScale, t / time);
 			yield return 0;
 		} while(t < time);
 

@@ -10,10 +10,10 @@ public class PuzzlePartDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
 {
 	#region Public vars
 	/// <summary>
-	/// Shared by all pieces. EndDrag acts only while it is set, so ending early from OnDrag and the
-	/// later end-drag event finish the drag only once.
+	/// Set while this piece is dragged, so each finger's drag ends on its own. EndDrag acts only while
+	/// it is set, so ending early from OnDrag and the later end-drag event finish the drag only once.
 	/// </summary>
-	public static GameObject itemBeingDragged;
+	public GameObject itemBeingDragged;
 	public Vector3 startPosition;
 	#endregion
 	#region Private vars

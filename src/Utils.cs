@@ -84,7 +84,7 @@ public static class Utils {
             return mGlobalVolume;
         }
         set {
-            if (mGlobalVolume != value) {
+            if (soundVolume != value) {
                 // Marked loaded so a later get doesn't reread the stored value; it is stored only
                 // when it changes.
                 mLoaded = true;
@@ -125,8 +125,8 @@ public static class Utils {
             
 
            source.Play();
-           // Each call makes its own object, removed after the clip's length in seconds.
-           UnityEngine.Object.Destroy(go, clip.length);
+           // Each call makes its own object, removed after the clip's length in seconds unless it loops.
+           if (!loop) UnityEngine.Object.Destroy(go, clip.length);
 
            return source;
         }

@@ -61,6 +61,20 @@ public class PlayTests : GameTest
 		DragPiece(part, part.GetHomePos() + new Vector2(200, 0));
 		Assert.Equal(PuzzlePart.State.Away, part.state);
 		Assert.True(((Vector2)part.transform.localPosition - away).magnitude < 0.01f);
+		Assert.Equal(1f, part.transform.localScale.z);
+
+		// Two fingers: the first piece's drag ends while the second piece is still dragged home.
+		PuzzlePart second = Parts[1];
+		var first = new PointerEventData { position = Parts[2].transform.position };
+		var other = new PointerEventData { position = second.transform.position };
+		Parts[2].GetComponent<PuzzlePartDragHandeler>().OnBeginDrag(first);
+		second.GetComponent<PuzzlePartDragHandeler>().OnBeginDrag(other);
+		Parts[2].GetComponent<PuzzlePartDragHandeler>().OnEndDrag(first);
+		other.position = Screen(second.GetHomePos());
+		second.GetComponent<PuzzlePartDragHandeler>().OnDrag(other);
+		second.GetComponent<PuzzlePartDragHandeler>().OnEndDrag(other);
+		GameHost.Frames(60);
+		Assert.Equal(PuzzlePart.State.Home, second.state);
 
 		DragPiece(part, part.GetHomePos() + new Vector2(0, 60), part.GetHomePos());
 		Assert.Equal(PuzzlePart.State.Home, part.state);
