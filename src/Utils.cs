@@ -85,9 +85,7 @@ public static class Utils {
         }
         set {
             if (soundVolume != value) {
-                // Marked loaded so a later get doesn't reread the stored value; it is stored only
-                // when it changes.
-                mLoaded = true;
+                // Reading soundVolume loaded the stored value first; it is stored only when it changes.
                 mGlobalVolume = value;
                 PlayerPrefs.SetFloat("Sound", value);
             }

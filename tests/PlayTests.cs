@@ -65,14 +65,16 @@ public class PlayTests : GameTest
 
 		// Two fingers: the first piece's drag ends while the second piece is still dragged home.
 		PuzzlePart second = Parts[1];
+		var firstDrag = Parts[2].GetComponent<PuzzlePartDragHandeler>();
+		var secondDrag = second.GetComponent<PuzzlePartDragHandeler>();
 		var first = new PointerEventData { position = Parts[2].transform.position };
 		var other = new PointerEventData { position = second.transform.position };
-		Parts[2].GetComponent<PuzzlePartDragHandeler>().OnBeginDrag(first);
-		second.GetComponent<PuzzlePartDragHandeler>().OnBeginDrag(other);
-		Parts[2].GetComponent<PuzzlePartDragHandeler>().OnEndDrag(first);
+		firstDrag.OnBeginDrag(first);
+		secondDrag.OnBeginDrag(other);
+		firstDrag.OnEndDrag(first);
 		other.position = Screen(second.GetHomePos());
-		second.GetComponent<PuzzlePartDragHandeler>().OnDrag(other);
-		second.GetComponent<PuzzlePartDragHandeler>().OnEndDrag(other);
+		secondDrag.OnDrag(other);
+		secondDrag.OnEndDrag(other);
 		GameHost.Frames(60);
 		Assert.Equal(PuzzlePart.State.Home, second.state);
 
