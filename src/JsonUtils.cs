@@ -37,8 +37,7 @@ public class JsonUtils {
 	public static Vector2 GetVector2(JSONNode jsonObj) {
 		float x = jsonObj ["x"];
 		float y = jsonObj ["y"];
-		// The Vector3 here converts to Vector2, which drops z.
-		Vector2 v = new Vector3 (x, y);
+		Vector2 v = new Vector2 (x, y);
 		return v;
 	}
 

@@ -118,7 +118,7 @@ public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		img.sprite = Sprite.Create(puzzleImage, new Rect(0, 0, puzzleImage.width, puzzleImage.height), new Vector2(0.5f, 0.5f));
 		// A fresh copy on each call, so setting this piece's MaskColor leaves the shared asset and
 		// the other pieces unchanged.
-		img.material = Instantiate(puzzlePartMaterial) as Material;
+		img.material = Instantiate(puzzlePartMaterial);
 		img.material.name = string.Empty + puzzlePartInfo.maskColor;
 		img.material.SetColor("MaskColor", puzzlePartInfo.maskColor);
 		img.material.SetTexture("MaskTexture", puzzleMask);

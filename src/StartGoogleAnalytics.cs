@@ -26,7 +26,7 @@ public class StartGoogleAnalytics : MonoBehaviour {
     }
 		
 	void StartGoogleAnalyticsNow() {
-		ga = (GoogleAnalyticsV4)Instantiate(googleAnalyticsPrefab);
+		ga = Instantiate(googleAnalyticsPrefab);
 		if (GoogleAnalyticsV4.getInstance() != null) {
 			Debug.Log("ERROR: Awake() method should be renamed to Start() in GoogleAnalyticsV4.cs!!!");
 		}

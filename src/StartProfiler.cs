@@ -28,7 +28,7 @@ public class StartProfiler : MonoBehaviour
         {
             if (!currentProfilerCanvas)
             {
-                currentProfilerCanvas = Instantiate(startProfiler.profilerCanvas) as Canvas;
+                currentProfilerCanvas = Instantiate(startProfiler.profilerCanvas);
                 // The canvas survives scene loads, so the static reference is what prevents
                 // duplicates.
                 DontDestroyOnLoad(currentProfilerCanvas);

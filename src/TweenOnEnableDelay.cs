@@ -24,7 +24,7 @@ public class TweenOnEnableDelay : MonoBehaviour {
 		}
 
 		if (zeroScaleOnEnable) {
-			EasyTweenStart.rectTransform.localScale = (Vector2)Vector2.zero;
+			EasyTweenStart.rectTransform.localScale = Vector2.zero;
 		}
 
 		yield return new WaitForSeconds(delay);
