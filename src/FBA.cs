@@ -22,17 +22,17 @@ public static class FBA {
     {
 
         string googlePlayReferrer = "&referrer=utm_source%3Dtorvotor-app";
-        googlePlayReferrer += ( ("%26utm_medium%3D" + AppInfo.AppNameExt));
+        googlePlayReferrer += "%26utm_medium%3D" + AppInfo.AppNameExt;
         if (string.IsNullOrEmpty(content_LinkName) == false)
         {
-            googlePlayReferrer += ( ("%26utm_content%3D" + content_LinkName));
+            googlePlayReferrer += "%26utm_content%3D" + content_LinkName;
         }
 
         // An empty or null keyword falls back to the days-since-install string for utm_term.
         if (string.IsNullOrEmpty(keyword) == false) {
-            googlePlayReferrer += ("%26utm_term%3D" + keyword);
+            googlePlayReferrer += "%26utm_term%3D" + keyword;
         } else {
-            googlePlayReferrer += ("%26utm_term%3D" + DaysFromInstall.GetDaysStr());
+            googlePlayReferrer += "%26utm_term%3D" + DaysFromInstall.GetDaysStr();
         }
         return googlePlayReferrer;
     }

@@ -109,7 +109,9 @@ public class MyTweenButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 			// callbacks re-check the pointer instead.
 			if (_isPointerDown != value) {
 				_isPointerDown = value;
-				{if (!isTweeningNow) {TweenNowIfNeeded();}};
+				if (!isTweeningNow) {
+					TweenNowIfNeeded();
+				}
 			}
 		}
 	}

@@ -469,8 +469,7 @@ public class PuzzleControl : MonoBehaviour
         var image = GetComponent<Image>();
         image.material = null;
         SetImageTexture(puzzleImage);
-        AudioClip finishSound_ = finishSound;
-        Utils.PlayClip(finishSound_);
+        Utils.PlayClip(finishSound);
         foreach (PuzzlePart part in puzzleParts) {
             part.PlayParticleSystem();
             yield return new WaitForSeconds(0.05F);
