@@ -6,7 +6,7 @@ public class LoadLevel : MonoBehaviour {
 	public AppScenes scene = AppScenes.Scene_Play;
 	public float duration = 1f; // Seconds
 	public bool useDefaultColor = true;
-	public Color color = new Color(0.207f, 0.686f, 0.971f);
+	public Color color = AppSceneLoader.DefaultColor;
 
 
 	/// <summary>

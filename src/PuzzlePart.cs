@@ -105,13 +105,13 @@ public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	/// mask from (0.25,0.5) to (0.5,0.75) in an 800x600 parent gives 200x150.
 	/// </summary>
 	public void ApplyPuzzleInfo() {
-		RectTransform siblingRt = transform.parent.GetComponent<RectTransform>();
+		RectTransform parentRt = transform.parent.GetComponent<RectTransform>();
 
 		float width = puzzlePartInfo.maskPosRightUp.x - puzzlePartInfo.maskPosLeftBottom.x;
 		float height = puzzlePartInfo.maskPosRightUp.y - puzzlePartInfo.maskPosLeftBottom.y;
 
 		if(resized) {
-			rt.sizeDelta = new Vector2(siblingRt.sizeDelta.x * width, siblingRt.sizeDelta.y * height);
+			rt.sizeDelta = new Vector2(parentRt.sizeDelta.x * width, parentRt.sizeDelta.y * height);
 		}
 
 		Image img = GetComponent<Image>();
@@ -157,10 +157,10 @@ public class PuzzlePart : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 		Vector2 homePos;
 		if(resized) {
 			Vector2 homePosK = puzzlePartInfo.maskPosLeftBottom + (puzzlePartInfo.maskPosRightUp - puzzlePartInfo.maskPosLeftBottom) / 2;
-			RectTransform siblingRt = transform.parent.GetComponent<RectTransform>();
+			RectTransform parentRt = transform.parent.GetComponent<RectTransform>();
 			homePos = new Vector2(
-				siblingRt.sizeDelta.x * homePosK.x, 
-				siblingRt.sizeDelta.y * homePosK.y) - siblingRt.sizeDelta / 2; 
+				parentRt.sizeDelta.x * homePosK.x, 
+				parentRt.sizeDelta.y * homePosK.y) - parentRt.sizeDelta / 2; 
 		} else {
 			homePos = Vector2.zero;
 		}

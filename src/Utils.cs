@@ -150,13 +150,13 @@ public static class Utils {
                 mListener = UnityEngine.Object.FindObjectOfType(typeof(AudioListener)) as AudioListener;
 
                 if (mListener == null) {
-                    var cameras = Camera.main;
+                    var camera = Camera.main;
 
-                    if (cameras == null) {
-                        cameras    = UnityEngine.Object.FindObjectOfType(typeof(Camera)) as Camera;
+                    if (camera == null) {
+                        camera    = UnityEngine.Object.FindObjectOfType(typeof(Camera)) as Camera;
                     }
-                    if (cameras != null) {
-                        mListener = cameras.gameObject.AddComponent<AudioListener>();
+                    if (camera != null) {
+                        mListener = camera.gameObject.AddComponent<AudioListener>();
                     }
                 }
             }
