@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Scene_Main's jobs, run from the start as a user runs them.</summary>
+/// <summary>Scene_Main, run from the start as a user runs it.</summary>
 public class MenuTests : GameTest
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Scene_Play's jobs, from tapping an animal in the menu.</summary>
+/// <summary>Scene_Play, from tapping an animal in the menu.</summary>
 public class PlayTests : GameTest
 {
 	static PlayControl Control { get { return GameObject.FindObjectOfType<PlayControl>(); } }

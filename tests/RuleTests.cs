@@ -5,7 +5,7 @@ using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, where they can break.</summary>
+/// <summary>The rules the menu and the puzzle rest on, where they can break.</summary>
 public class RuleTests : GameTest
 {
 	[Fact]
