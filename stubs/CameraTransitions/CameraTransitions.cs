@@ -50,28 +50,13 @@ namespace CameraTransitions {
 		Camera fromCamera;
 		Camera toCamera;
 		float duration;
-		EaseType easeType;
-		EaseMode easeMode;
 		float progress;
 
-		/// <summary>Automatic: progress advances by itself over the transition's time. Manual: only the caller sets Progress.</summary>
+		/// <summary>Automatic: progress advances by itself over the transition's time. Manual: it holds still.</summary>
 		public ProgressModes ProgressMode
 		{
 			get { return progressMode; }
 			set { progressMode = value; }
-		}
-
-		/// <summary>Linear progress of the running transition, 0..1.</summary>
-		public float Progress
-		{
-			get { return progress; }
-			set { progress = Mathf.Clamp01(value); }
-		}
-
-		/// <summary>Progress through the transition's ease.</summary>
-		public float EasedProgress
-		{
-			get { return Easing.Ease(easeType, easeMode, 0f, 1f, progress); }
 		}
 
 		bool IsRunning;
@@ -82,7 +67,7 @@ namespace CameraTransitions {
 			return Enum.IsDefined(typeof(CameraTransitionEffects), effect);
 		}
 
-		/// <summary>The effect's parameters only shape the picture, so they are not used here.</summary>
+		/// <summary>The ease and the effect's parameters only shape the picture, so they are not used here.</summary>
 		public void DoTransition(CameraTransitionEffects transition, Camera from, Camera to, float time, EaseType easeType, EaseMode easeMode, params object[] parameters)
 		{
 			// A transition still running is finished first, so its cameras end up switched.
@@ -93,8 +78,6 @@ namespace CameraTransitions {
 			fromCamera = from;
 			toCamera = to;
 			duration = time;
-			this.easeType = easeType;
-			this.easeMode = easeMode;
 			progress = 0f;
 			IsRunning = true;
 			to.enabled = true;

@@ -208,11 +208,9 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture ? texture.name : "" };
+			return new Sprite { texture = texture, name = texture ? texture.name : "" };
 		}
 	}
 
@@ -225,9 +223,7 @@ namespace UnityEngine
 	public class Material : Object, ICloneableAsset
 	{
 		Dictionary<string, object> props = new Dictionary<string, object>();
-		public Shader shader { get; private set; }
-		public Material(Shader shader) { this.shader = shader; name = shader ? shader.name : ""; }
-		public Material(Material source) { shader = source.shader; props = new Dictionary<string, object>(source.props); name = source.name; }
+		public Material(Shader shader) { name = shader ? shader.name : ""; }
 		void ICloneableAsset.OnCloned() { props = new Dictionary<string, object>(props); }
 
 		T Get<T>(string name) { return props.TryGetValue(name, out object v) ? (T)v : default(T); }
@@ -242,13 +238,12 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency == 0 ? 0 : (float)samples / frequency; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 		}
 
 		/// <summary>Reads the format and data size of a PCM WAV file.</summary>
@@ -300,10 +295,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
 
 		/// <summary>Cubic Hermite between the keys around time; the end values outside them.</summary>
 		public float Evaluate(float time)
@@ -350,11 +341,10 @@ namespace UnityEngine
 		public float time;
 		public float speed = 1f;
 		public float length { get { return m_Clip.length; } }
-		public AnimationClip clip { get { return m_Clip; } }
 	}
 
 	/// <summary>Plays clips once; each frame, after coroutines, it advances the playing states and applies their curves.</summary>
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		static readonly List<Animation> playing = new List<Animation>();
 		readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
@@ -362,7 +352,6 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 
 		public AnimationState this[string name] { get { return m_States.TryGetValue(name, out AnimationState s) ? s : null; } }
-		public IEnumerator GetEnumerator() { return m_States.Values.GetEnumerator(); }
 		public void AddClip(AnimationClip clip, string newName) { m_States[newName] = new AnimationState { m_Clip = clip, name = newName }; }
 		public bool isPlaying { get { return m_States.Values.Any(s => s.m_Playing); } }
 

@@ -31,8 +31,8 @@ namespace UnityEngine.EventSystems
 		public enum InputButton { Left, Right, Middle }
 		public int pointerId;
 		public InputButton button;
-		public Vector2 position, pressPosition, delta;
-		public GameObject pointerPress, rawPointerPress, pointerDrag;
+		public Vector2 position, pressPosition;
+		public GameObject pointerPress, pointerDrag;
 		public bool dragging, eligibleForClick;
 		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
 		internal List<GameObject> hovered = new List<GameObject>();
@@ -43,7 +43,6 @@ namespace UnityEngine.EventSystems
 	{
 		public GameObject gameObject;
 		public BaseRaycaster module;
-		public float distance;
 		public int depth;
 		public int sortingOrder;
 		public Vector2 screenPosition;
@@ -117,7 +116,6 @@ namespace UnityEngine.EventSystems
 			if (ExecuteEvents.GetEventHandler<ISelectHandler>(over) != currentSelectedGameObject) SetSelectedGameObject(null);
 			GameObject pressed = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler);
 			data.pointerPress = pressed ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
-			data.rawPointerPress = over;
 			data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
 			if (data.pointerDrag) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
 		}
@@ -127,7 +125,6 @@ namespace UnityEngine.EventSystems
 		{
 			PointerEventData data = pointer;
 			if (data == null) return;
-			data.delta = position - data.position;
 			data.position = position;
 			data.pointerCurrentRaycast = RaycastFirst(data);
 			HandleEnterExit(data, data.pointerCurrentRaycast.gameObject);
@@ -140,7 +137,7 @@ namespace UnityEngine.EventSystems
 			if (data.pointerPress != data.pointerDrag) {
 				ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
 				data.eligibleForClick = false;
-				data.pointerPress = data.rawPointerPress = null;
+				data.pointerPress = null;
 			}
 			ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
 		}
@@ -158,7 +155,7 @@ namespace UnityEngine.EventSystems
 				ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
 			if (data.pointerDrag && data.dragging) ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
 			data.dragging = false;
-			data.pointerPress = data.pointerDrag = data.rawPointerPress = null;
+			data.pointerPress = data.pointerDrag = null;
 			HandleEnterExit(data, null);
 		}
 

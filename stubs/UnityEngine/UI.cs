@@ -20,7 +20,6 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 }
@@ -37,7 +36,6 @@ namespace UnityEngine.UI
 
 		public Color color { get { return m_Color; } set { m_Color = value; } }
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 		public virtual Material material
 		{
 			get { return m_Material ? m_Material : s_DefaultMaterial ?? (s_DefaultMaterial = new Material(Shader.Find("UI/Default"))); }
