@@ -51,12 +51,12 @@ static class ScenePlay
 		}
 
 		// Debug tools: the debug button or the D key shows their panel.
-		GameObject tools2 = Node(c, "DebugTools", Stretch, 0, 0, 0, 0, typeof(ShowHideObjects), typeof(DebugPlay), typeof(DebugCompletePazzle));
-		GameObject panel = Node(tools2.transform, "DebugPanel", Right, -300, 0, 560, 900, typeof(Image), typeof(DebugShowMask));
-		tools2.Get<ShowHideObjects>().hotKey = KeyCode.D;
-		tools2.Get<ShowHideObjects>().GameObjectsToOnOff = new[] { panel };
-		tools2.Get<DebugPlay>().debugPanel = panel;
-		Button(c, "ButtonDebug", BottomRight, -50, 50, 100, 100, tools2.Get<DebugPlay>().DebugPlayNow).GetComponent<Image>().color = Color.clear;
+		GameObject debugTools = Node(c, "DebugTools", Stretch, 0, 0, 0, 0, typeof(ShowHideObjects), typeof(DebugPlay), typeof(DebugCompletePazzle));
+		GameObject panel = Node(debugTools.transform, "DebugPanel", Right, -300, 0, 560, 900, typeof(Image), typeof(DebugShowMask));
+		debugTools.Get<ShowHideObjects>().hotKey = KeyCode.D;
+		debugTools.Get<ShowHideObjects>().GameObjectsToOnOff = new[] { panel };
+		debugTools.Get<DebugPlay>().debugPanel = panel;
+		Button(c, "ButtonDebug", BottomRight, -50, 50, 100, 100, debugTools.Get<DebugPlay>().DebugPlayNow).GetComponent<Image>().color = Color.clear;
 		GameObject os = Node(panel.transform, "OS", Top, 0, -50, 520, 80, typeof(Text), typeof(DebugPanel));
 		os.Get<DebugPanel>().panelText = os.Get<Text>();
 		Button(panel.transform, "ButtonFinish", Top, 0, -150, 400, 80, play.DebugPlayFinish);
