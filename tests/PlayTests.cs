@@ -120,7 +120,7 @@ public class PlayTests : GameTest
 		Assert.Equal(PuzzlePart.State.Home, part.state);
 	}
 
-	/// <summary>Drags every piece home and lets the balloons finish.</summary>
+	/// <summary>Drags every piece home.</summary>
 	void Complete()
 	{
 		foreach (PuzzlePart p in Parts) DragPiece(p, p.GetHomePos());
